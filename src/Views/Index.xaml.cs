@@ -153,6 +153,11 @@ namespace TXTvault.Views
         {
             PlaySound("copySound");
             ((CredentialsViewModel)DataContext).ForceUpdateStoredCredentials();
+            if (listCredentials.Items.Count > 0 && noItems.Visibility == Visibility.Visible)
+            {
+                noItems.Visibility = Visibility.Hidden;
+                activeList.Visibility = Visibility.Visible;
+            }
         }
 
         private void addCredential(object sender, RoutedEventArgs e)

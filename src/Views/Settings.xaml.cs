@@ -351,7 +351,7 @@ namespace TXTvault.Views
                     HorizontalAlignment = Element.ALIGN_CENTER
                 };
 
-                PdfPCell pageNumberCell = new PdfPCell(new Phrase(string.Format(i18n.Page + " {0} / {1}", writer.CurrentPageNumber, totalpages), new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 10)))
+                PdfPCell pageNumberCell = new PdfPCell(new Phrase(string.Format(i18n.Page + " {0} / {1}", writer.CurrentPageNumber, totalpages), new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 10)))
                 {
                     Border = Rectangle.NO_BORDER
                 };
@@ -390,46 +390,46 @@ namespace TXTvault.Views
                     eventHandler.LogoImage = logo;
                 }
 
-                Paragraph title = new Paragraph(i18n.CredentialReport, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 18, iTextSharp.text.Font.BOLD))
+                Paragraph title = new Paragraph(i18n.CredentialReport, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 18, iTextSharp.text.Font.BOLD))
                 {
                     Alignment = Element.ALIGN_CENTER
                 };
 
                 doc.Add(title);
-                doc.Add(new Paragraph(" ", new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12)));
+                doc.Add(new Paragraph(" ", new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12)));
 
                 PdfPTable table = new PdfPTable(3);
                 table.WidthPercentage = 100;
 
-                PdfPCell cellTitle = new PdfPCell(new Phrase(i18n.OnlyTitle, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                PdfPCell cellTitle = new PdfPCell(new Phrase(i18n.OnlyTitle, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                 {
                     HorizontalAlignment = Element.ALIGN_CENTER,
                     VerticalAlignment = Element.ALIGN_MIDDLE,
                     Padding = 5,
-                    BorderColor = BaseColor.WHITE,
+                    BorderColor = BaseColor.White,
                     BorderWidth = 1,
                     BackgroundColor = cellBackgroundColor
                 };
 
                 table.AddCell(cellTitle);
 
-                PdfPCell cellUsername = new PdfPCell(new Phrase(i18n.OnlyUsername, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                PdfPCell cellUsername = new PdfPCell(new Phrase(i18n.OnlyUsername, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                 {
                     HorizontalAlignment = Element.ALIGN_CENTER,
                     VerticalAlignment = Element.ALIGN_MIDDLE,
                     Padding = 5,
-                    BorderColor = BaseColor.WHITE,
+                    BorderColor = BaseColor.White,
                     BorderWidth = 1,
                     BackgroundColor = cellBackgroundColor
                 };
                 table.AddCell(cellUsername);
 
-                PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                 {
                     HorizontalAlignment = Element.ALIGN_CENTER,
                     VerticalAlignment = Element.ALIGN_MIDDLE,
                     Padding = 5,
-                    BorderColor = BaseColor.WHITE,
+                    BorderColor = BaseColor.White,
                     BorderWidth = 1,
                     BackgroundColor = cellBackgroundColor
                 };
@@ -450,7 +450,7 @@ namespace TXTvault.Views
                 doc.Close();
 
             
-                reportPagenumber = writer.PageNumber;
+                reportPagenumber = writer.PageNumber - 1;
 
                 if (File.Exists(outputPath))
                 {
@@ -520,46 +520,46 @@ namespace TXTvault.Views
                                         eventHandler.LogoImage = logo;
                                     }
 
-                                    Paragraph title = new Paragraph(i18n.CredentialReport, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 18, iTextSharp.text.Font.BOLD))
+                                    Paragraph title = new Paragraph(i18n.CredentialReport, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 18, iTextSharp.text.Font.BOLD))
                                     {
                                         Alignment = Element.ALIGN_CENTER
                                     };
 
                                     doc.Add(title);
-                                    doc.Add(new Paragraph(" ", new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12)));
+                                    doc.Add(new Paragraph(" ", new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12)));
 
                                     PdfPTable table = new PdfPTable(3);
                                     table.WidthPercentage = 100;
 
-                                    PdfPCell cellTitle = new PdfPCell(new Phrase(i18n.OnlyTitle, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                                    PdfPCell cellTitle = new PdfPCell(new Phrase(i18n.OnlyTitle, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                                     {
                                         HorizontalAlignment = Element.ALIGN_CENTER,
                                         VerticalAlignment = Element.ALIGN_MIDDLE,
                                         Padding = 5,
-                                        BorderColor = BaseColor.WHITE,
+                                        BorderColor = BaseColor.White,
                                         BorderWidth = 1,
                                         BackgroundColor = cellBackgroundColor
                                     };
 
                                     table.AddCell(cellTitle);
 
-                                    PdfPCell cellUsername = new PdfPCell(new Phrase(i18n.OnlyUsername, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                                    PdfPCell cellUsername = new PdfPCell(new Phrase(i18n.OnlyUsername, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                                     {
                                         HorizontalAlignment = Element.ALIGN_CENTER,
                                         VerticalAlignment = Element.ALIGN_MIDDLE,
                                         Padding = 5,
-                                        BorderColor = BaseColor.WHITE,
+                                        BorderColor = BaseColor.White,
                                         BorderWidth = 1,
                                         BackgroundColor = cellBackgroundColor
                                     };
                                     table.AddCell(cellUsername);
 
-                                    PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.FontFamily.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                                    PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                                     {
                                         HorizontalAlignment = Element.ALIGN_CENTER,
                                         VerticalAlignment = Element.ALIGN_MIDDLE,
                                         Padding = 5,
-                                        BorderColor = BaseColor.WHITE,
+                                        BorderColor = BaseColor.White,
                                         BorderWidth = 1,
                                         BackgroundColor = cellBackgroundColor
                                     };
