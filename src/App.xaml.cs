@@ -60,6 +60,8 @@ public partial class App : System.Windows.Application
         }
         catch (Exception ex)
         {
+            new MessageDialog(i18n.Failed, ex.Message, true).ShowDialog();
+            Shutdown();
             return;
         }
     }

@@ -75,8 +75,8 @@ namespace TXTvault.Views
             probe.Show();
             probe.Opacity = 0d;
             probe.WindowState = WindowState.Maximized;
-            double height = probe.Height;
-            double width = probe.Width;
+            double height = probe.ActualHeight;
+            double width = probe.ActualWidth;
             probe.Close();
             return (height, width);
         }
@@ -222,9 +222,10 @@ namespace TXTvault.Views
 
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // As a Preview event on the window, this fires even while the search box has focus.
-            // Handled stays unset, so the key still reaches the focused control.
-            if (e.Key == Key.Delete)
+            // As a Preview event on the window, this fires even while the search box has focus, so
+            // Delete there only edits the text. Handled stays unset, so the key still reaches the
+            // focused control.
+            if (e.Key == Key.Delete && !searchField.IsKeyboardFocusWithin)
             {
                 if (listCredentials.SelectedItem is Credential credential)
                 {

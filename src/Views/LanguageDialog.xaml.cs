@@ -29,11 +29,15 @@ namespace TXTvault.Views
             }
             else
             {
-                // Thread cultures and i18n.Culture are set before the panel appears so the
-                // localized strings match the stored language.
+                // Thread cultures and i18n.Culture are set before the panel appears, and its texts
+                // are reassigned, since InitializeComponent bound them in the default language.
                 System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(AppSettings.Default.lang);
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(AppSettings.Default.lang);
                 Localization.i18n.Culture = new System.Globalization.CultureInfo(AppSettings.Default.lang);
+                messageTitle.Content = TXTvault.Localization.i18n.Confirmation;
+                messageBox.Text = TXTvault.Localization.i18n.keepDb;
+                yesBtn.Content = TXTvault.Localization.i18n.yes;
+                noBtn.Content = TXTvault.Localization.i18n.no;
 
                 detectedDB.Visibility = Visibility.Visible;
                 selectLang.Visibility = Visibility.Hidden;
@@ -146,6 +150,7 @@ namespace TXTvault.Views
                 detectedDB.Visibility = Visibility.Visible;
                 selectLang.Visibility = Visibility.Hidden;
 
+                messageTitle.Content = TXTvault.Localization.i18n.Confirmation;
                 messageBox.Text = TXTvault.Localization.i18n.keepDb; 
                 yesBtn.Content = TXTvault.Localization.i18n.yes;
                 noBtn.Content = TXTvault.Localization.i18n.no;

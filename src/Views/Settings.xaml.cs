@@ -166,6 +166,8 @@ namespace TXTvault.Views
                 catch (Exception ex)
                 {
                     Console.WriteLine("Error exporting data: " + ex.Message);
+                    MessageDialog messageDialog = new MessageDialog(i18n.Failed, i18n.ExportError, true);
+                    messageDialog.ShowDialog();
                 }
             }
             
