@@ -164,11 +164,11 @@ public class Connection
     public string Encrypt(string plaintext)
     {
         byte[] data = Encoding.UTF8.GetBytes(plaintext);
-        byte[] iv = Encoding.UTF8.GetBytes(keyword);
+        byte[] key = Encoding.UTF8.GetBytes(keyword);
 
         using (Aes aes = Aes.Create())
         {
-            aes.Key = iv;
+            aes.Key = key;
             aes.GenerateIV();
             ICryptoTransform encryptor = aes.CreateEncryptor(aes.Key, aes.IV);
             using (MemoryStream msEncrypt = new MemoryStream())
@@ -187,11 +187,11 @@ public class Connection
     public string Decrypt(string ciphertext)
     {
         byte[] data = Convert.FromBase64String(ciphertext);
-        byte[] iv = Encoding.UTF8.GetBytes(keyword);
+        byte[] key = Encoding.UTF8.GetBytes(keyword);
 
         using (Aes aes = Aes.Create())
         {
-            aes.Key = iv;
+            aes.Key = key;
             byte[] ivBytes = new byte[aes.BlockSize / 8];
             Array.Copy(data, ivBytes, ivBytes.Length);
             aes.IV = ivBytes;
