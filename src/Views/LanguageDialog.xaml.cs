@@ -142,10 +142,10 @@ namespace TXTvault.Views
             System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(AppSettings.Default.lang);
             Localization.i18n.Culture = new System.Globalization.CultureInfo(AppSettings.Default.lang);
 
-            var historyPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "txtvault", "vaultcore.db3");
+            var databasePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "txtvault", "vaultcore.db3");
             // An existing file means the user must choose whether to keep it. Without one, a
             // connection is opened directly.
-            if (File.Exists(historyPath))
+            if (File.Exists(databasePath))
             {
                 detectedDB.Visibility = Visibility.Visible;
                 selectLang.Visibility = Visibility.Hidden;
