@@ -158,7 +158,7 @@ namespace TXTvault.Views
                     Buffer.BlockCopy(salt, 0, outputData, 0, salt.Length);
                     Buffer.BlockCopy(encryptedData, 0, outputData, salt.Length, encryptedData.Length);
 
-                    File.WriteAllBytes(Path.Combine(outputPath), outputData);
+                    File.WriteAllBytes(outputPath, outputData);
 
                     MessageDialog messageDialog = new MessageDialog(i18n.Success, i18n.ExportedSuccessfully, true);
                     messageDialog.ShowDialog();
@@ -277,7 +277,7 @@ namespace TXTvault.Views
                 i18n.Culture = culture;
                 try
                 {
-                    var newProcess = Process.Start(Process.GetCurrentProcess().MainModule.FileName);
+                    Process.Start(Process.GetCurrentProcess().MainModule.FileName);
                     Application.Current.Shutdown();
                 }
                 catch (Exception)
@@ -379,7 +379,7 @@ namespace TXTvault.Views
                 doc.Open();
 
                 BaseColor cellBackgroundColor = new BaseColor(69, 13, 181);
-                BaseColor textColor = new BaseColor(255, 255, 255);
+                BaseColor textColor = BaseColor.White;
 
                 Stream streamLogo = Application.GetResourceStream(new Uri("/Resources/Logo.png", UriKind.Relative))?.Stream;
 
@@ -481,12 +481,12 @@ namespace TXTvault.Views
 
                 if (result == true)
                 {
-                    SaveFileDialog saveFileDialog1 = new SaveFileDialog();
-                    saveFileDialog1.Filter = "PDF Files|*.pdf";
-                    saveFileDialog1.Title = i18n.SavePDFas;
+                    SaveFileDialog saveFileDialog = new SaveFileDialog();
+                    saveFileDialog.Filter = "PDF Files|*.pdf";
+                    saveFileDialog.Title = i18n.SavePDFas;
                     List<Credential> credentials = App.connection.GetCredentials();
 
-                    result = saveFileDialog1.ShowDialog();
+                    result = saveFileDialog.ShowDialog();
 
                     if (result == true)
                     {
@@ -494,7 +494,7 @@ namespace TXTvault.Views
                         try
                         {
 
-                            string outputPath = saveFileDialog1.FileName;
+                            string outputPath = saveFileDialog.FileName;
 
                             if (generatePdf(outputPath, credentials))
                             {
@@ -509,7 +509,7 @@ namespace TXTvault.Views
                                     doc.Open();
 
                                     BaseColor cellBackgroundColor = new BaseColor(69, 13, 181);
-                                    BaseColor textColor = new BaseColor(255, 255, 255);
+                                    BaseColor textColor = BaseColor.White;
 
                                     Stream streamLogo = Application.GetResourceStream(new Uri("/Resources/Logo.png", UriKind.Relative))?.Stream;
 
