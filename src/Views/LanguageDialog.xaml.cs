@@ -53,7 +53,7 @@ namespace TXTvault.Views
         /// </summary>
         private void Mp_MediaFailed(object? sender, System.Windows.Media.ExceptionEventArgs e)
         {
-            var exc = e.ErrorException;
+            _ = e.ErrorException;
         }
 
         private void PlaySound(string sound)
