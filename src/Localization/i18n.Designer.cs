@@ -215,9 +215,9 @@ namespace TXTvault.Localization {
         /// <summary>
         ///   Looks up a localized string similar to Password.
         /// </summary>
-        public static string Password2 {
+        public static string OnlyPassword {
             get {
-                return ResourceManager.GetString("Password2", resourceCulture);
+                return ResourceManager.GetString("OnlyPassword", resourceCulture);
             }
         }
         

@@ -426,7 +426,7 @@ namespace TXTvault.Views
                 };
                 table.AddCell(cellUsername);
 
-                PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.OnlyPassword, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                 {
                     HorizontalAlignment = Element.ALIGN_CENTER,
                     VerticalAlignment = Element.ALIGN_MIDDLE,
@@ -556,7 +556,7 @@ namespace TXTvault.Views
                                     };
                                     table.AddCell(cellUsername);
 
-                                    PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.Password2, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
+                                    PdfPCell cellPassword = new PdfPCell(new Phrase(i18n.OnlyPassword, new iTextSharp.text.Font(iTextSharp.text.Font.HELVETICA, 12, iTextSharp.text.Font.NORMAL, textColor)))
                                     {
                                         HorizontalAlignment = Element.ALIGN_CENTER,
                                         VerticalAlignment = Element.ALIGN_MIDDLE,
